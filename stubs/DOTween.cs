@@ -1,0 +1,2 @@
+// Stand-in for the tweening package: MainGameLogic imports the namespace and calls nothing in it.
+namespace DG.Tweening { }
