@@ -103,10 +103,7 @@ namespace UnityEngine
         public bool isKinematic;
     }
 
-    public class MeshRenderer : Component
-    {
-        public bool enabled = true;
-    }
+    public class MeshRenderer : Behaviour { }
 
     public class Animation : Behaviour { }
 
