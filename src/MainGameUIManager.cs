@@ -85,16 +85,17 @@ public class MainGameUIManager : MonoBehaviour
         {
             // Get position and rotation of the car that is about to be destroyed
             Transform carTransform = carToDrive.transform;
+            Vector3 carPosition = carTransform.position;
             // Move the car to prepare for destruction and to prevent any instantiated objects from eating shit up 
             carTransform.position = new Vector3(carTransform.position.x, -13.6f, carTransform.position.z);
             // carTransform is the same Transform, not a copy, and Destroy only takes effect at the
-            // end of the frame. The new car below is therefore placed at this lowered position
-            // with the old rotation.
+            // end of the frame. The new car below is therefore placed at the position kept before
+            // the move, with the old rotation.
             Destroy(carToDrive.gameObject);
             // carName must be one of the five names GetCarToInstantiate knows, or carToSpawn is
             // null.
             GameObject carToSpawn = GetCarToInstantiate(carName);
-            newCar = Instantiate(carToSpawn, carTransform.position, carTransform.rotation);
+            newCar = Instantiate(carToSpawn, carPosition, carTransform.rotation);
             RCCCamera.GetComponent<RCC_Camera>().playerCar = newCar.transform;
         }
 

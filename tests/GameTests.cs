@@ -110,10 +110,13 @@ public class GameTests
     {
         Load();
         MainGameUIManager ui = Script<MainGameUIManager>();
+        Transform road = Script<SpawnPointLogic>().carParent.transform.GetChild(0);
+        road.position = new Vector3(15, 2, 25);
         GameObject car = Enter();
 
         Assert.False(car);
         Assert.Equal("Car" + car.name.Substring(9, 1) + "(Clone)", ui.newCar.name);
+        Assert.Equal(new Vector3(15, 2, 25), ui.newCar.transform.position);
         Assert.Same(ui.newCar.transform, ui.RCCCamera.GetComponent<RCC_Camera>().playerCar);
         Assert.Equal(new[] { false, false, false, true, true }, new[] { ui.pauseButton, ui.thirdPersonCanvas, ui.playerCamera, ui.RCCCamera, ui.RCCCanvas }.Select(g => g.activeSelf));
         Assert.Equal(ui.dummyLocation.position, Doug.transform.position);
