@@ -87,16 +87,16 @@ public static class MainScene
         spawner.civilian = new GameObject[2];
         for (int i = 0; i < 2; i++)
         {
-            spawner.civilian[i] = Engine.Prefab(Make("Civilian" + (i + 1)));
-            spawner.civilian[i].AddComponent<splineMove>().speed = 1.5f;
-            spawner.civilian[i].AddComponent<RagdollHandler>();
-            spawner.civilian[i].AddComponent<CivilianLogic>();
-            spawner.civilian[i].AddComponent<Animation>();
-            spawner.civilian[i].AddComponent<BoxCollider>();
-            GameObject arm = Make("Arm", spawner.civilian[i], 0, 1);
+            GameObject civilian = spawner.civilian[i] = Engine.Prefab(Make("Civilian" + (i + 1)));
+            civilian.AddComponent<splineMove>().speed = 1.5f;
+            civilian.AddComponent<RagdollHandler>();
+            civilian.AddComponent<CivilianLogic>();
+            civilian.AddComponent<Animation>();
+            civilian.AddComponent<BoxCollider>();
+            GameObject arm = Make("Arm", civilian, 0, 1);
             arm.AddComponent<Rigidbody>();
             arm.AddComponent<CapsuleCollider>();
-            GameObject leg = Make("Leg", spawner.civilian[i]);
+            GameObject leg = Make("Leg", civilian);
             leg.AddComponent<Rigidbody>();
             leg.AddComponent<BoxCollider>();
         }

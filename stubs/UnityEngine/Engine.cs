@@ -103,10 +103,15 @@ namespace UnityEngine
         public static void Contact(GameObject a, GameObject b, bool begins)
         {
             Collider colliderA = a.GetComponent<Collider>(), colliderB = b.GetComponent<Collider>();
-            if (colliderA && colliderB && (begins || colliderA.isTrigger || colliderB.isTrigger))
+            if (!colliderA || !colliderB)
             {
-                Send(a, colliderB, colliderA.isTrigger || colliderB.isTrigger, begins);
-                Send(b, colliderA, colliderA.isTrigger || colliderB.isTrigger, begins);
+                return;
+            }
+            bool trigger = colliderA.isTrigger || colliderB.isTrigger;
+            if (begins || trigger)
+            {
+                Send(a, colliderB, trigger, begins);
+                Send(b, colliderA, trigger, begins);
             }
         }
 
