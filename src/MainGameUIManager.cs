@@ -50,14 +50,14 @@ public class MainGameUIManager : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        // The exit button shows while the driven car's speed is 1 or less. The first time speed
-        // passes 1 the button is hidden and carExitBool latches, so this check does not hide it
-        // again while the flag stays true.
+        // The exit button shows while the driven car's speed is 1 or less. When speed passes 1 the
+        // button is hidden and carExitBool latches, until the car slows to 1 or less again.
         if (newCar != null)
         {
             if (newCar.GetComponent<RCC_CarControllerV3>().speed <= 1)
             {
                 GetComponent<MainGameLogic>().ActivateCarExitButton();
+                carExitBool = false;
 
             }
 
@@ -104,8 +104,8 @@ public class MainGameUIManager : MonoBehaviour
 
 
     /// <summary>
-    /// Five seconds after this call the car is destroyed. It then compares equal to null, which
-    /// ends the speed checks in Update.
+    /// Five seconds after this call the car is destroyed. The exit button is hidden and newCar
+    /// cleared at once, which ends the speed checks in Update.
     /// </summary>
     public void CarExitButtonPressed()
     {
@@ -129,6 +129,8 @@ public class MainGameUIManager : MonoBehaviour
         }
         // Destroy the car
         StartCoroutine(DestroyCar(newCar));
+        GetComponent<MainGameLogic>().DisableCarExitButton();
+        newCar = null;
 
     }
 

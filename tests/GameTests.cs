@@ -127,7 +127,7 @@ public class GameTests
     }
 
     [Fact]
-    public void TheExitButtonShowsUntilTheCarFirstPassesSpeedOne()
+    public void TheExitButtonShowsOnlyWhileTheCarIsAtSpeedOneOrLess()
     {
         Load();
         Enter();
@@ -139,9 +139,10 @@ public class GameTests
         Assert.False(exit.activeSelf);
         driven.speed = 1;
         Engine.Frame();
+        Assert.True(exit.activeSelf);
         driven.speed = 2;
         Engine.Frame();
-        Assert.True(exit.activeSelf);
+        Assert.False(exit.activeSelf);
     }
 
     [Fact]
@@ -158,6 +159,7 @@ public class GameTests
         Assert.Equal(car.transform.GetChild(0).position, Doug.transform.position);
         Engine.Run(4.9f);
         Assert.True(car);
+        Assert.False(Script<MainGameLogic>().carExitButton.activeSelf);
         Engine.Run(0.2f);
         Assert.False(car);
     }
