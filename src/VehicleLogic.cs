@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -8,6 +9,7 @@ public class VehicleLogic : MonoBehaviour
 {
     public GameObject[] wheels;
     private bool rotateWheels = true;
+    private List<Collider> stoppedBy = new List<Collider>();    // The player and cars ahead holding this car
 
 	// Use this for initialization
 	void Start ()
@@ -18,6 +20,12 @@ public class VehicleLogic : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
+        // A car taken by the player is destroyed without its contact ending
+        if (stoppedBy.RemoveAll(holder => holder == null) > 0 && stoppedBy.Count == 0)
+        {
+            GetComponentInParent<SWS.splineMove>().ChangeSpeed(4);
+            rotateWheels = true;
+        }
         // Rotate wheels
         if(rotateWheels == true)
         {
@@ -60,6 +68,7 @@ public class VehicleLogic : MonoBehaviour
         {
             GetComponentInParent<SWS.splineMove>().ChangeSpeed(0);
             rotateWheels = false;
+            stoppedBy.Add(other);
             GameObject.Find("ScriptManager").GetComponent<MainGameLogic>().ActivateCarEnterButton();
             GameObject.Find("ScriptManager").GetComponent<MainGameUIManager>().carToDrive = this.transform.parent.gameObject;
             GameObject.Find("ScriptManager").GetComponent<MainGameUIManager>().carName = this.transform.parent.name;
@@ -67,12 +76,13 @@ public class VehicleLogic : MonoBehaviour
         }
 
         // Prevents car from going into other car
-        if(other.gameObject.name == "VehicleLogicGameObject")
+        if(other.gameObject.name == "VehicleLogicGameObject" && Vector3.Dot(transform.parent.forward, other.transform.position - transform.position) > 0)
         {
-            // When this trigger reaches another car's VehicleLogicGameObject, this car stops until
-            // the contact ends.
+            // When this trigger reaches the VehicleLogicGameObject of a car ahead, this car stops
+            // until the contact ends; the car ahead drives on.
             GetComponentInParent<SWS.splineMove>().ChangeSpeed(0);
             rotateWheels = false;
+            stoppedBy.Add(other);
         }
 
     }
@@ -82,9 +92,13 @@ public class VehicleLogic : MonoBehaviour
     {
         if (other.gameObject.name == "Doug")
         {
-            // Speed resumes at a fixed 4, whatever it was before the stop.
-            GetComponentInParent<SWS.splineMove>().ChangeSpeed(4);
-            rotateWheels = true;
+            // Speed resumes at a fixed 4, whatever it was before the stop, once no car ahead holds it.
+            stoppedBy.Remove(other);
+            if (stoppedBy.Count == 0)
+            {
+                GetComponentInParent<SWS.splineMove>().ChangeSpeed(4);
+                rotateWheels = true;
+            }
             GameObject.Find("ScriptManager").GetComponent<MainGameLogic>().DisableCarEnterButton();
             GameObject.Find("ScriptManager").GetComponent<MainGameUIManager>().carToDrive = null;
             GameObject.Find("ScriptManager").GetComponent<MainGameUIManager>().carName = null;
@@ -92,7 +106,7 @@ public class VehicleLogic : MonoBehaviour
         }
 
         // Prevents car from going into other car
-        if (other.gameObject.name == "VehicleLogicGameObject")
+        if (other.gameObject.name == "VehicleLogicGameObject" && stoppedBy.Remove(other) && stoppedBy.Count == 0)
         {
             GetComponentInParent<SWS.splineMove>().ChangeSpeed(4);
             rotateWheels = true;

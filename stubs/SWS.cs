@@ -1,5 +1,6 @@
 // Stand-in for the SWS waypoint package: a PathManager is a path whose nodes are its children, in
-// order, and splineMove walks its object along one. Written from the game's calls.
+// order, and splineMove walks its object along one, facing the node ahead. Written from the game's
+// calls.
 using UnityEngine;
 
 namespace SWS
@@ -44,6 +45,7 @@ namespace SWS
             {
                 return;
             }
+            transform.rotation = Quaternion.LookRotation(Node(nextNode) - transform.position);
             transform.position = Vector3.MoveTowards(transform.position, Node(nextNode), speed * Time.deltaTime);
             if (Vector3.Distance(transform.position, Node(nextNode)) == 0)
             {

@@ -100,9 +100,24 @@ public class GameTests
         Assert.False(Script<MainGameLogic>().carEnterButton.activeSelf);
         Assert.Equal((null, null), (Script<MainGameUIManager>().carToDrive, Script<MainGameUIManager>().carName));
 
+        // Only the car behind stops, and it drives on when neither the player nor the car ahead
+        // holds it, also when that car is taken.
         GameObject other = Script<SpawnPointLogic>().carParent.transform.GetChild(1).gameObject;
+        other.transform.rotation = car.transform.rotation;
+        other.transform.position = car.transform.position + car.transform.forward;
         Engine.Contact(Trigger(car), Trigger(other), true);
-        Assert.Equal((0f, 0f), (car.GetComponent<splineMove>().speed, other.GetComponent<splineMove>().speed));
+        Assert.Equal((0f, 4f), (car.GetComponent<splineMove>().speed, other.GetComponent<splineMove>().speed));
+        Engine.Contact(Doug, Trigger(car), true);
+        Engine.Contact(Trigger(car), Trigger(other), false);
+        Assert.Equal(0, car.GetComponent<splineMove>().speed);
+        Engine.Contact(Trigger(car), Trigger(other), true);
+        Engine.Contact(Doug, Trigger(car), false);
+        Assert.Equal(0, car.GetComponent<splineMove>().speed);
+        Engine.Contact(Doug, Trigger(other), true);
+        Script<MainGameUIManager>().CarEnterButtonPressed();
+        Engine.Frame();
+        Engine.Frame();
+        Assert.Equal(4, car.GetComponent<splineMove>().speed);
     }
 
     [Fact]

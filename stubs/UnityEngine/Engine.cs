@@ -193,6 +193,7 @@ namespace UnityEngine
         /// <summary>
         /// Instantiate: copies the tree with its components and their field values, points references
         /// into the tree at the copies, names the copy after the original plus "(Clone)" and runs Awake.
+        /// As in Unity, a script's private fields are not copied but start from their initial values.
         /// </summary>
         internal static GameObject Clone(GameObject original, Vector3 position, Quaternion rotation)
         {
@@ -203,12 +204,17 @@ namespace UnityEngine
             copy.transform.rotation = rotation;
             foreach (Component c in copies.Values.OfType<Component>().Where(c => !(c is Transform)))
             {
+                Component fresh = (Component)Activator.CreateInstance(c.GetType());
                 for (Type t = c.GetType(); t != typeof(Object); t = t.BaseType)
                 {
                     foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
                         object value = field.GetValue(c);
-                        if (value is Object[] array)
+                        if (t.Namespace != typeof(Object).Namespace && !field.IsPublic)
+                        {
+                            field.SetValue(c, field.GetValue(fresh));
+                        }
+                        else if (value is Object[] array)
                         {
                             Array copied = (Array)array.Clone();
                             for (int i = 0; i < array.Length; i++)

@@ -129,6 +129,15 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
         public Quaternion rotation { get; set; }
 
+        public Vector3 forward
+        {
+            get
+            {
+                double x = rotation.x * Math.PI / 180, y = rotation.y * Math.PI / 180;
+                return new Vector3((float)(Math.Sin(y) * Math.Cos(x)), (float)-Math.Sin(x), (float)(Math.Cos(y) * Math.Cos(x)));
+            }
+        }
+
         public Vector3 position
         {
             get => parentTransform is null ? localPosition : parentTransform.position + localPosition;

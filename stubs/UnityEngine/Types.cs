@@ -21,6 +21,7 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static float Distance(Vector3 a, Vector3 b) => (float)Math.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) + (a.z - b.z) * (a.z - b.z));
 
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
@@ -38,13 +39,17 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Carries Euler angles: the scripts only pass rotations on.
+    /// Carries Euler angles in degrees.
     /// </summary>
     public struct Quaternion
     {
         public float x, y, z;
 
         public static Quaternion Euler(float x, float y, float z) => new Quaternion { x = x, y = y, z = z };
+
+        // Turns up or down about x, then about y; z, the roll, stays 0.
+        public static Quaternion LookRotation(Vector3 forward)
+            => Euler((float)(-Math.Atan2(forward.y, Math.Sqrt(forward.x * forward.x + forward.z * forward.z)) * 180 / Math.PI), (float)(Math.Atan2(forward.x, forward.z) * 180 / Math.PI), 0);
     }
 
     public static class Time
