@@ -77,7 +77,7 @@ public class MainGameUIManager : MonoBehaviour
         playerCamera.gameObject.SetActive(false);
         RCCCamera.gameObject.SetActive(true);
         RCCCanvas.gameObject.SetActive(true);
-        player.transform.position = new Vector3(dummyLocation.position.x, dummyLocation.position.y, dummyLocation.position.z);
+        player.transform.position = dummyLocation.position;
         GetComponent<MainGameLogic>().DisableCarEnterButton();
 
         // Destroys the car that the player interacted with from the scene

@@ -101,7 +101,7 @@ public class SpawnPointLogic : MonoBehaviour
         temp.GetComponent<splineMove>().pathContainer = path;
 
         // Find spawn points first node based on name
-        temp.GetComponent<splineMove>().startPoint = GetCivilianStartPoint(spawnPoints[counter].name); ;
+        temp.GetComponent<splineMove>().startPoint = GetCivilianStartPoint(spawnPoints[counter].name);
 
         // Set civlian inside a path
         temp.GetComponent<splineMove>().moveToPath = true;
