@@ -80,7 +80,7 @@ public class SpawnPointLogic : MonoBehaviour
         minDistance = int.MaxValue;
         // Index of the nearest point: distances 12, 5 and 8 select index 1. With no spawn points,
         // toInstantiate is not set by this call.
-        int counter = 0;
+        int nearestIndex = 0;
 
         // Loop all spawn points
         for (int i = 0; i < spawnPoints.Length; i++)
@@ -90,7 +90,7 @@ public class SpawnPointLogic : MonoBehaviour
             {
                 minDistance = Vector3.Distance(mainPlayer.transform.position, spawnPoints[i].transform.position);
                 toInstantiate = spawnPoints[i];
-                counter = i;
+                nearestIndex = i;
 
             }
         }
@@ -101,7 +101,7 @@ public class SpawnPointLogic : MonoBehaviour
         temp.GetComponent<splineMove>().pathContainer = path;
 
         // Find spawn points first node based on name
-        temp.GetComponent<splineMove>().startPoint = GetCivilianStartPoint(spawnPoints[counter].name);
+        temp.GetComponent<splineMove>().startPoint = GetCivilianStartPoint(spawnPoints[nearestIndex].name);
 
         // Set civlian inside a path
         temp.GetComponent<splineMove>().moveToPath = true;
@@ -445,7 +445,7 @@ public class SpawnPointLogic : MonoBehaviour
         // Set minimum distance
         carMinDistance = int.MaxValue;
         // Same nearest-point search as addCivilian, run over the car spawn points.
-        int counter = 0;
+        int nearestIndex = 0;
 
         // Loop all spawn points
         for (int i = 0; i < carSpawnPoints.Length; i++)
@@ -455,16 +455,16 @@ public class SpawnPointLogic : MonoBehaviour
             {
                 carMinDistance = Vector3.Distance(mainPlayer.transform.position, carSpawnPoints[i].transform.position);
                 carToInstantiate = carSpawnPoints[i];
-                counter = i;
+                nearestIndex = i;
             }
         }
 
         // Create instance of found spawn point of found car
         GameObject temp = Instantiate(car[Random.Range(0, car.Length)], carToInstantiate.transform.position, carToInstantiate.transform.rotation);
         // Pass in path for car to drive on
-        temp.GetComponent<splineMove>().pathContainer = GetCarPath(carSpawnPoints[counter].name);
+        temp.GetComponent<splineMove>().pathContainer = GetCarPath(carSpawnPoints[nearestIndex].name);
         // Find spawn points first node based on name
-        temp.GetComponent<splineMove>().startPoint = GetCarStartingPoint(carSpawnPoints[counter].name);
+        temp.GetComponent<splineMove>().startPoint = GetCarStartingPoint(carSpawnPoints[nearestIndex].name);
         // Set car inside a path
         temp.GetComponent<splineMove>().moveToPath = true;
 
